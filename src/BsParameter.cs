@@ -1,0 +1,49 @@
+//Specialized Parameters classes
+//
+using System;
+using System.Linq;
+
+namespace Config
+{
+  public class BsParameter : Parameter
+  {
+    internal ButtonSlot[] Bs;
+    
+    /// <summary>
+    /// All buttons share one row, so height grows by the tallest. Width needs every button plus 5
+    /// px gaps and a 20 px margin; two 75 px buttons give 175.
+    /// </summary>
+    internal override void ValidatePos(int x, ref int y, ref int maxw)
+    {
+      y += Bs.Select(a => a.B.Height).Max();
+      maxw = PABCSystem.PABCSystem.Max(maxw, Bs.Select(a => a.B.Width).Sum() + (Bs.Length - 1) * 5 + 20);
+    }
+    
+    internal override void ValidateName()
+    {
+      foreach (var a in Bs)
+        a.ValidateName();
+    }
+
+    internal BsParameter(params Tuple<string, Action>[] BC)
+    : base("")
+    {
+      Bs = new ButtonSlot[BC.Length];
+      for (var i = 0; i < BC.Length; i++)
+        Bs[i] = new ButtonSlot(BC[i].Item1, BC[i].Item2 != null ? new ActionWrapper(BC[i].Item2.Invoke) : null);
+      // Buttons are pinned to the bottom-right on resize, placed from last to first with 5 px
+      // gaps.
+      Program.f.Resize += (a, b) =>
+      {
+        var x = Program.f.Width - 20 - Bs.Last().B.Width;
+        var y = Program.f.Height - 40;
+        for (var i = Bs.Length - 1; i >= 0; i--)
+        {
+          Bs[i].B.Left = x;
+          Bs[i].B.Top = y - Bs[i].B.Height;
+          x -= Bs[i].B.Width + 5;
+        }
+      };
+    }
+  }
+}
