@@ -1,0 +1,4 @@
+namespace Config
+{
+  public delegate void LocaleChangeHandler(LParameter sender);
+}
