@@ -118,8 +118,8 @@ namespace Config
         Assert.True(File.Exists(x.Folder + "/" + f), f);
       
       Save(CheckState.Checked, false);
-      foreach (var k in new[] { @".sac\ShellNew", @"\DefaultIcon", @"\shell\params_exec", @"\shell\edit" })
-        Assert.Null(Registry.ClassesRoot.OpenSubKey(k.StartsWith(".") ? k : MForm.RegName + k));
+      foreach (var k in new[] { @".sac\ShellNew", MForm.RegName + @"\DefaultIcon", MForm.RegName + @"\shell\params_exec", MForm.RegName + @"\shell\edit" })
+        Assert.Null(Registry.ClassesRoot.OpenSubKey(k));
       Assert.False(File.Exists(x.Folder + "/Icon.ico"));
       Assert.Equal(exe, Value(MForm.RegName + @"\shell\exec\command"));
     }
