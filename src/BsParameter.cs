@@ -35,11 +35,11 @@ namespace Config
       // gaps.
       Program.f.Resize += (a, b) =>
       {
-        var x = Program.f.Width - 20 - Bs.Last().B.Width;
+        var x = Program.f.Width - 20;
         var y = Program.f.Height - 40;
         for (var i = Bs.Length - 1; i >= 0; i--)
         {
-          Bs[i].B.Left = x;
+          Bs[i].B.Left = x - Bs[i].B.Width;
           Bs[i].B.Top = y - Bs[i].B.Height;
           x -= Bs[i].B.Width + 5;
         }

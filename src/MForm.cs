@@ -97,7 +97,11 @@ namespace Config
               string.Format(Program.Translate("Text|reg used"), a.GetValue("")),
               Program.Translate("Cap|reg used"),
               MessageBoxButtons.AbortRetryIgnore);
-            if (r == DialogResult.Abort) return;
+            if (r == DialogResult.Abort)
+            {
+              a.Close();
+              return;
+            }
             if (r == DialogResult.Ignore) break;
             a.Close();
             a = Registry.ClassesRoot.OpenSubKey(".sac");
@@ -135,7 +139,10 @@ namespace Config
           if (b)
             if (s > version)
               if (MessageBox.Show(string.Format(Program.Translate("Text|reg ver"), s, version), Program.Translate("Cap|reg ver"), MessageBoxButtons.OKCancel) == DialogResult.Cancel)
+              {
+                a.Close();
                 return;
+              }
         }
         else a = Registry.ClassesRoot.CreateSubKey(RegName);
         a.SetValue("version", version);
