@@ -128,21 +128,14 @@ namespace Config
         a = Registry.ClassesRoot.OpenSubKey(RegName, true);
         if (a != null)
         {
-          var b = false; int s = 0;
           // Only an int value counts. A missing or differently typed version is overwritten
           // without asking. Cancel returns after .sac and the folder were already changed.
-          if (a.GetValue("version") is int p)
-          {
-            b = true;
-            s = p;
-          }
-          if (b)
-            if (s > version)
-              if (MessageBox.Show(string.Format(Program.Translate("Text|reg ver"), s, version), Program.Translate("Cap|reg ver"), MessageBoxButtons.OKCancel) == DialogResult.Cancel)
-              {
-                a.Close();
-                return;
-              }
+          if (a.GetValue("version") is int s && s > version)
+            if (MessageBox.Show(string.Format(Program.Translate("Text|reg ver"), s, version), Program.Translate("Cap|reg ver"), MessageBoxButtons.OKCancel) == DialogResult.Cancel)
+            {
+              a.Close();
+              return;
+            }
         }
         else a = Registry.ClassesRoot.CreateSubKey(RegName);
         a.SetValue("version", version);
