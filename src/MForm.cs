@@ -219,14 +219,13 @@ namespace Config
       FormBorderStyle = FormBorderStyle.Fixed3D;
       // Must precede the BsParameter below, whose constructor subscribes to Program.f.Resize.
       Program.f = this;
-      var a = new LParameter("temp",
-        new LocaleChangeHandler(the_sender =>
+      new LParameter("temp",
+        sender =>
         {
-          var f = the_sender;
-          Program.curr_locale = f.L.SelectedItem as string;
+          Program.curr_locale = sender.L.SelectedItem as string;
           // Re-labels every parameter in the new locale.
           Parameter.ValidateNameAll();
-        }),
+        },
         new[] { "EN", "RU" });
       var c = new CBParameter("AssociateDotSAC", CheckState.Indeterminate);
       c.AddParams(new Parameter[] {
@@ -234,8 +233,8 @@ namespace Config
         new CBParameter("AddConfLaunch", CheckState.Checked),
         new CBParameter("AddCreateNew", CheckState.Unchecked),
         new CBParameter("AddEdit", CheckState.Unchecked) });
-      var d = new BsParameter(new[] {
-        Tuple.Create("Ok", (Action)Save + (Action)PABCSystem.PABCSystem.Halt),
+      new BsParameter(new[] {
+        Tuple.Create("Ok", (Action)Save + PABCSystem.PABCSystem.Halt),
         Tuple.Create("Apply", new Action(Save)) });
       Parameter.ValidateNameAll();
     }
