@@ -25,12 +25,12 @@ namespace Config
         a.ValidateName();
     }
 
-    internal BsParameter(params Tuple<string, Action>[] BC)
+    internal BsParameter(params Tuple<string, Action>[] buttons)
     : base("")
     {
-      Bs = new ButtonSlot[BC.Length];
-      for (var i = 0; i < BC.Length; i++)
-        Bs[i] = new ButtonSlot(BC[i].Item1, BC[i].Item2 != null ? new ActionWrapper(BC[i].Item2.Invoke) : null);
+      Bs = new ButtonSlot[buttons.Length];
+      for (var i = 0; i < buttons.Length; i++)
+        Bs[i] = new ButtonSlot(buttons[i].Item1, buttons[i].Item2 != null ? new ActionWrapper(buttons[i].Item2) : null);
       // Buttons are pinned to the bottom-right on resize, placed from last to first with 5 px
       // gaps.
       Program.f.Resize += (a, b) =>
